@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SoundPlay : MonoBehaviour {
+
+	public void PlaySound () {
+		gameObject.GetComponent<AudioSource> ().Play ();
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SoundPlayer : MonoBehaviour {
+
+	public AudioSource audioContinue;
+
+	public void PlayContinue () {
+		audioContinue.Play ();
+	}
+}
