@@ -299,8 +299,8 @@ namespace UnityEngine {
 		public static List<GameObject> all = new List<GameObject> ();
 		public static int frame;
 		static bool _loaded;
-		static List<(MonoBehaviour owner, IEnumerator routine, float wake)> _routines = new List<(MonoBehaviour, IEnumerator, float)> ();
-		static HashSet<(Collider2D, Collider2D)> _touching = new HashSet<(Collider2D, Collider2D)> ();
+		static List<(MonoBehaviour owner, IEnumerator routine, float wake)> _routines = new ();
+		static HashSet<(Collider2D, Collider2D)> _touching = new ();
 
 		public static void Reset () {
 			all.Clear ();
@@ -331,8 +331,8 @@ namespace UnityEngine {
 				}
 			}
 			Each ("Update");
-			List<(MonoBehaviour owner, IEnumerator routine, float wake)> routines = _routines;
-			_routines = new List<(MonoBehaviour, IEnumerator, float)> ();
+			var routines = _routines;
+			_routines = new ();
 			foreach (var r in routines) {
 				if (r.owner != null && !r.owner.gameObject.activeInHierarchy) {
 					continue;
@@ -344,7 +344,7 @@ namespace UnityEngine {
 				}
 			}
 			List<Collider2D> colliders = Live ().SelectMany (g => g.components).OfType<Collider2D> ().ToList ();
-			HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)> ();
+			HashSet<(Collider2D, Collider2D)> touching = new ();
 			foreach (Collider2D a in colliders) {
 				foreach (Collider2D b in colliders) {
 					if (a != b && a.Overlaps (b) && touching.Add ((a, b)) && !_touching.Contains ((a, b))) {

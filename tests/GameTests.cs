@@ -9,7 +9,6 @@ public class GameTests {
 
 	const string Played = "GuideKey=true";
 	StringWriter _log = new StringWriter ();
-	Game _game;
 
 	void Begin (string prefs) {
 		PlayerPrefs.path = Path.GetTempFileName ();
@@ -20,9 +19,8 @@ public class GameTests {
 	void Restart () {
 		Console.SetOut (_log);
 		Engine.Reset ();
-		Scene.Build ();
+		Build ();
 		Command ("wait 0.1");
-		_game = Scene.game;
 	}
 
 	void Until (Func<bool> done) {
@@ -32,14 +30,14 @@ public class GameTests {
 	}
 
 	void MoveStones (float x) {
-		foreach (Transform s in _game.objStoneLayer.transform) {
+		foreach (Transform s in game.objStoneLayer.transform) {
 			s.localPosition = new Vector3 (x, s.localPosition.y, 0);
 		}
 	}
 
 	void Crash () {
-		MoveStones (_game.objPlayerControl.transform.localPosition.x);
-		Until (() => _game._gameStatus == GameStatus.Over);
+		MoveStones (game.objPlayerControl.transform.localPosition.x);
+		Until (() => game._gameStatus == GameStatus.Over);
 		Command ("wait 0.2");
 	}
 
@@ -70,12 +68,12 @@ public class GameTests {
 	[Fact]
 	public void RunScoresAndSpeedsUpEveryTenPoints () {
 		StartDodging ();
-		Until (() => _game._score == 10);
+		Until (() => game._score == 10);
 		Assert.Contains ("Score=10 | player -270,-260", Status ());
-		Assert.True (_game.objLeftSnow.activeSelf);
-		Assert.Equal (6, _game.objCoinLayer.transform.Cast<Transform> ().Count ());
+		Assert.True (game.objLeftSnow.activeSelf);
+		Assert.Equal (6, game.objCoinLayer.transform.Cast<Transform> ().Count ());
 		Command ("wait 1");
-		Transform stone = _game.objStoneLayer.transform.GetChild (0), tile = _game.objBGLayer.transform.GetChild (0);
+		Transform stone = game.objStoneLayer.transform.GetChild (0), tile = game.objBGLayer.transform.GetChild (0);
 		float s = stone.localPosition.y, t = tile.localPosition.y;
 		Engine.Step ();
 		Assert.Equal (930 / 60f, s - stone.localPosition.y, 3);
@@ -85,7 +83,7 @@ public class GameTests {
 	[Fact]
 	public void CoinThatReachesThePlayerIsCollected () {
 		StartDodging ();
-		Until (() => _game._score == 10);
+		Until (() => game._score == 10);
 		MoveStones (250);
 		Assert.Contains ("Coin=1 ", Command ("wait 3"));
 		Assert.Contains ("[sound] Coin", _log.ToString ());
@@ -96,7 +94,7 @@ public class GameTests {
 		Begin (Played);
 		Command ("tap Start");
 		MoveStones (0);
-		Until (() => _game._gameStatus == GameStatus.Over);
+		Until (() => game._gameStatus == GameStatus.Over);
 		Assert.NotEqual (0, GameObject.Find ("Camera").transform.localPosition.x);
 		Assert.Contains ("Cost=50 Time=15", Command ("wait 0.2"));
 		Assert.Contains ("Time=13", Command ("wait 2"));
@@ -118,7 +116,7 @@ public class GameTests {
 	[Fact]
 	public void QuitShowsTheResultsAndTheBestLasts () {
 		StartDodging ();
-		Until (() => _game._score == 1);
+		Until (() => game._score == 1);
 		Crash ();
 		Assert.Contains ("RunCoins=0 RunScore=1 Best=1 New=new best |", Command ("tap Quit"));
 		Restart ();
@@ -132,7 +130,7 @@ public class GameTests {
 		StartDodging ();
 		Command ("wait 4");
 		Assert.Contains ("Pause | panels HUD,FlyButtons,PausePanel |", Command ("tap Pause"));
-		Transform stone = _game.objStoneLayer.transform.GetChild (0), tile = _game.objBGLayer.transform.GetChild (0);
+		Transform stone = game.objStoneLayer.transform.GetChild (0), tile = game.objBGLayer.transform.GetChild (0);
 		float s = stone.localPosition.y, t = tile.localPosition.y;
 		Assert.Contains ("Resume | panels HUD,FlyButtons,Countdown |", Command ("tap Resume"));
 		Command ("wait 2.9");
@@ -149,35 +147,35 @@ public class GameTests {
 		StartDodging ();
 		Command ("wait 4");
 		Command ("tap BigFly");
-		Until (() => GameObject.Find ("Bomb") != null);
+		Until (() => game.objStoneLayer.transform.Cast<Transform> ().Any (s => !s.GetChild (0).gameObject.activeSelf));
 		GameObject bomb = GameObject.Find ("Bomb");
 		Command ("wait 0.2");
 		Assert.Equal (2, bomb.transform.Cast<Transform> ().Count ());
 		Command ("wait 0.35");
 		Assert.False (bomb.activeInHierarchy);
-		Until (() => !_game.isFly);
-		Assert.Equal (50, _game._score);
-		Assert.True (_game.objPlayerControl.activeSelf);
+		Until (() => !game.isFly);
+		Assert.Equal (50, game._score);
+		Assert.True (game.objPlayerControl.activeSelf);
 	}
 
 	[Fact]
 	public void SpeedIntervalCountAndCostRules () {
 		Begin (Played + "\nCoinKey=1550");
 		Command ("tap Start");
-		_game._score = 99;
-		Assert.Equal (900, _game.GetInterval ());
-		_game._score = 100;
-		Assert.Equal (1000, _game.GetInterval ());
-		Assert.Equal (10, _game.GetLeftCount ());
-		_game._score = 150;
-		Assert.Equal (1666, _game.GetSpeed ());
+		game._score = 99;
+		Assert.Equal (900, game.GetInterval ());
+		game._score = 100;
+		Assert.Equal (1000, game.GetInterval ());
+		Assert.Equal (10, game.GetLeftCount ());
+		game._score = 150;
+		Assert.Equal (1666, game.GetSpeed ());
 		Command ("tap SmallFly");
-		Assert.Equal (1666 * 3, _game.GetSpeed ());
+		Assert.Equal (1666 * 3, game.GetSpeed ());
 		for (int i = 0; i < 5; i++) {
-			Assert.True (_game.ContinueGame ());
+			Assert.True (game.ContinueGame ());
 		}
-		Assert.Equal (1000, _game.CountCoin ());
-		Assert.False (_game.ContinueGame ());
+		Assert.Equal (1000, game.CountCoin ());
+		Assert.False (game.ContinueGame ());
 	}
 
 	[Fact]
@@ -190,7 +188,7 @@ public class GameTests {
 	public void GameOverReportsToTheServices () {
 		Begin (Played);
 		Command ("tap Start");
-		_game._score = 120;
+		game._score = 120;
 		Crash ();
 		string log = _log.ToString ();
 		Assert.Contains ("[ad] banner", log);
