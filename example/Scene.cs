@@ -136,7 +136,7 @@ public static class Scene {
 			if (b?.GetComponent<UIButtonMessage> () == null) {
 				Console.WriteLine ("no active button " + a[1]);
 			} else {
-				b.SendMessage ("OnClick");
+				Engine.Step (() => b.SendMessage ("OnClick"));
 			}
 		} else if (a[0] == "hold") {
 			List<Touch> touches = new List<Touch> ();

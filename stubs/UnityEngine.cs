@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the members the game calls, doing their work and rendering nothing.
-// Engine is the host side of it: reset, step one frame; Input.touches is set by the host.
+// Engine is the host side of it: reset, step one frame (with a tap's input); Input.touches is set by the host.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -318,7 +318,7 @@ namespace UnityEngine {
 			return g;
 		}
 
-		public static void Step () {
+		public static void Step (Action input = null) {
 			frame++;
 			if (!_loaded) {
 				_loaded = true;
@@ -330,6 +330,7 @@ namespace UnityEngine {
 					b.Call ("Start");
 				}
 			}
+			input?.Invoke ();
 			Each ("Update");
 			var routines = _routines;
 			_routines = new ();
