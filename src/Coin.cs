@@ -63,7 +63,7 @@ public class Coin : MonoBehaviour {
 			iTween.Hash (
 				"position", _gameManager._UI.objCoinSprite.transform.localPosition / _gameManager._game._sacle, 
 				"time", 1,
-				"easytype","easeOutQuad",
+				"easetype","easeOutQuad",
 				"oncomplete","AddCoinComplete",
 				"islocal", true));
 	}

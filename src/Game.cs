@@ -217,6 +217,7 @@ public class Game : MonoBehaviour {
 	/// A fresh interstitial is requested on every start so one is ready at game over.
 	/// </summary>
 	public void StartGame () {
+		interstitial.Destroy ();
 		this.interstitial = new InterstitialAd("YOUR_ADMOB_INTERSTITIAL_ID");
 		// Create an empty ad request.
 		AdRequest request = new AdRequest.Builder().Build();

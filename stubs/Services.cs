@@ -29,6 +29,10 @@ namespace GoogleMobileAds.Api {
 			return _loaded;
 		}
 
+		public void Destroy () {
+			_loaded = false;
+		}
+
 		public void Show () {
 			_loaded = false;
 			Debug.Log ("[ad] interstitial " + _id);
