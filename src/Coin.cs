@@ -61,7 +61,7 @@ public class Coin : MonoBehaviour {
 		yield return new WaitForSeconds (0.01f);
 		iTween.MoveTo (gameObject, 
 			iTween.Hash (
-				"position", _gameManager._UI.objCoinSprite.transform.localPosition / _gameManager._game._sacle, 
+				"position", _gameManager._UI.objCoinSprite.transform.localPosition / _gameManager._game._scale, 
 				"time", 1,
 				"easetype","easeOutQuad",
 				"oncomplete","AddCoinComplete",

@@ -62,11 +62,11 @@ public class Game : MonoBehaviour {
 	int _continueTimes = 0;
 	int _playCont;
 	[HideInInspector]
-	public float _sacle;
+	public float _scale;
 	private InterstitialAd interstitial;
 
 	/// <summary>
-	/// Prefs and scale are set in Awake so other scripts' Start can read _sacle.
+	/// Prefs and scale are set in Awake so other scripts' Start can read _scale.
 	/// </summary>
 	void Awake () {
 		_walls = new List<MoveBG> ();
@@ -77,8 +77,8 @@ public class Game : MonoBehaviour {
 		}
 		_bestScore = PlayerPrefs.GetInt (BestScoreKey);
 		// Scales the layout to the screen aspect; e.g. 1080x1920 gives 16*1080/9.5/1920 ≈ 0.947.
-		_sacle = 16f * Screen.width / 9.5f / Screen.height;
-		transform.localScale = new Vector3 (_sacle, _sacle, _sacle);
+		_scale = 16f * Screen.width / 9.5f / Screen.height;
+		transform.localScale = new Vector3 (_scale, _scale, _scale);
 	}
 
 	void Start () {
@@ -163,9 +163,9 @@ public class Game : MonoBehaviour {
 			}
 		}
 		// While flying, a decorative line spawns every 0.3 s of real time.
-		if (_gameStatus == GameStatus.Start && isFly && Time.realtimeSinceStartup > lastMakeFlyTileTime+0.3f) {
+		if (_gameStatus == GameStatus.Start && isFly && Time.realtimeSinceStartup > lastMakeFlyLineTime+0.3f) {
 			MakeFlyLine ();
-			lastMakeFlyTileTime = Time.realtimeSinceStartup;
+			lastMakeFlyLineTime = Time.realtimeSinceStartup;
 		}
 	}
 
@@ -175,7 +175,7 @@ public class Game : MonoBehaviour {
 	[HideInInspector]
 	public bool isFly;
 	int flyTargetScore;
-	float lastMakeFlyTileTime;
+	float lastMakeFlyLineTime;
 
 	public GameObject prefabFlyLine;
 
@@ -201,7 +201,7 @@ public class Game : MonoBehaviour {
 		Destroy (g);
 	}
 
-	FlyType _flyFype;
+	FlyType _flyType;
 
 	public void PlayerComein () {
 		objPlayerControl.transform.localPosition = new Vector3 (0, -900, 0);
@@ -264,10 +264,10 @@ public class Game : MonoBehaviour {
 		if (isBig) {
 			objBigFly.SetActive(true);
 			count = 50;
-			_flyFype = FlyType.Big;
+			_flyType = FlyType.Big;
 		} else {
 			objSmallFly.SetActive(true);
-			_flyFype = FlyType.Small;
+			_flyType = FlyType.Small;
 		}
 		// The player object is hidden during flight; FlyPlayer colliders take over hits.
 		objPlayerControl.SetActive (false);
@@ -294,8 +294,8 @@ public class Game : MonoBehaviour {
 		s.HideSprites ();
 	}
 
-	public void MoveStone (float delay, bool conitnue) {
-		_stoneControl.StartMove (GetSpeed(), GetInterval(), GetLeftCount(), delay, conitnue);
+	public void MoveStone (float delay, bool restart) {
+		_stoneControl.StartMove (GetSpeed(), GetInterval(), GetLeftCount(), delay, restart);
 	}
 	
 	/// <summary>
@@ -316,9 +316,9 @@ public class Game : MonoBehaviour {
 			}
 		}
 		if (isFly) {
-			if (_flyFype == FlyType.Big) {
+			if (_flyType == FlyType.Big) {
 				sp *= 4;
-			} else if (_flyFype == FlyType.Small) {
+			} else if (_flyType == FlyType.Small) {
 				sp *= 3;
 			}
 		}

@@ -12,9 +12,9 @@ public class MoveStone : MonoBehaviour {
 	}
 
 	// Stones wait above the top (y 1100), placed so that the first drops in after delay seconds.
-	public void StartMove (float speed, int interval, int count, float delay, bool conitnue) {
+	public void StartMove (float speed, int interval, int count, float delay, bool restart) {
 		foreach (Transform s in transform) {
-			if (conitnue || s.localPosition.y > 1100) {
+			if (restart || s.localPosition.y > 1100) {
 				Destroy (s.gameObject);
 			}
 		}
