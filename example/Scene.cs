@@ -76,8 +76,8 @@ public static class Scene {
 		ui.lblScore = Label ("Score", hud, false);
 		game.objScore = ui.lblScore.gameObject;
 		Button ("Pause", hud);
-		ui.objFlush = Make ("Flush", hud, active: false);
-		ui.objFlush.AddComponent<TweenAlpha> ();
+		ui.objFlash = Make ("Flash", hud, active: false);
+		ui.objFlash.AddComponent<TweenAlpha> ();
 		ui.objFlyBtn = Make ("FlyButtons", uiRoot, active: false);
 		Button ("BigFly", ui.objFlyBtn);
 		Button ("SmallFly", ui.objFlyBtn);

@@ -277,7 +277,7 @@ public class Game : MonoBehaviour {
 		_moveBg.StartMove (GetSpeed ());
 		// AddScore ends flight only on an exact match, so this score must still lie ahead.
 		flyTargetScore = _score + count;
-		_gameManager._UI.ShowFlush ();
+		_gameManager._UI.ShowFlash ();
 	}
 
 	public void OverFly () {
@@ -286,7 +286,7 @@ public class Game : MonoBehaviour {
 		objSmallFly.SetActive (false);
 		objPlayerControl.SetActive (true);
 		_playerControl.Reset ();
-		_gameManager._UI.ShowFlush ();
+		_gameManager._UI.ShowFlash ();
 	}
 
 	public void FlyTouchStone (GameObject g) {

@@ -16,7 +16,7 @@ public class UIManager : MonoBehaviour {
 	public GameObject objPauseUI;
 	public UILabel lblCountdown;
 	public GameObject objFlyBtn;
-	public GameObject objFlush;
+	public GameObject objFlash;
 
 	Game _game;
 	float _overTime;
@@ -85,9 +85,9 @@ public class UIManager : MonoBehaviour {
 		objFlyBtn.SetActive (true);
 	}
 
-	public void ShowFlush () {
-		objFlush.SetActive (true);
-		objFlush.GetComponent<TweenAlpha> ().ResetToBeginning ();
+	public void ShowFlash () {
+		objFlash.SetActive (true);
+		objFlash.GetComponent<TweenAlpha> ().ResetToBeginning ();
 	}
 
 	public void StartGame () {
