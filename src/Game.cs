@@ -337,8 +337,7 @@ public class Game : MonoBehaviour {
 	/// Points until the next speed-up; a multiple of SpeedUpCount gives the full count, not 0.
 	/// </summary>
 	public int GetLeftCount () {
-		int r = SpeedUpCount - _score % SpeedUpCount;
-		return r;
+		return SpeedUpCount - _score % SpeedUpCount;
 	}
 	
 	public void OverGame () {
@@ -349,10 +348,6 @@ public class Game : MonoBehaviour {
 		// The pause UI must close when a run ends while paused.
 		if (_gameStatus == GameStatus.Pause) {
 			_gameManager._UI.HidePauseUI ();
-		}
-		int ft = _continueTimes;
-		if (ft > 5) {
-			ft = 5;
 		}
 		_gameStatus = GameStatus.Over;
 
@@ -407,10 +402,8 @@ public class Game : MonoBehaviour {
 	public bool ContinueGame () {
 		int cc = CountCoin ();
 		bool r = _gameManager.CostCoin (cc);
-		int ft = 0;
 		if (r) {
 			_continueTimes ++;
-			ft = _continueTimes;
 			_playerControl.Reset ();
 			// Replays the entry animation; stones restart after 1.5 s so the player has room.
 			objPlayerControl.transform.localPosition = new Vector3 (0, -900, 0);
@@ -423,9 +416,6 @@ public class Game : MonoBehaviour {
 			_moveBg.StartMove (GetSpeed ());
 			_gameStatus = GameStatus.Start;
 			_gameManager._soundPlayer.PlayContinue ();
-			if (ft > 5) {
-				ft = 5;
-			}
 			googleAnalytics.LogEvent ("Spend Coin", "Pressed Go On", "GoOn", cc);
 		}
 		return r;
@@ -536,7 +526,7 @@ public class Game : MonoBehaviour {
 			// Coins sit 96 units apart from x = -240 to 240, starting above the screen at y =
 			// 1000.
 			g.transform.localPosition = new Vector3 (-240 + i * 96, 1000, 0);
-			g.transform.localScale = new Vector3 (1, 1, 1);
+			g.transform.localScale = Vector3.one;
 			Coin c = g.GetComponent<Coin> ();
 			c.StartMove (GetSpeed ());
 		}
